@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Microsoft.Deployment.WindowsInstaller;
+using View = Microsoft.Deployment.WindowsInstaller.View;
 using Microsoft.Deployment.Compression.Cab;
 using System.IO;
 using System.Diagnostics;
@@ -326,7 +327,7 @@ namespace EvneNo.Deployment
                     db.Execute(string.Format("UPDATE Property SET Value = '{0}' Where Property = 'SHOWIDFSERVICEFEATURE'", 
                         (options.DisplayEndpointServiceFeature ? "1" : "0")));
 
-                    if (options.ApplyCommandLineTo != ApplyCommandLineOptions.None)
+                    if (options.ApplyCommandLineTo != ApplyCommandLineOptions.DoNotApply)
                     {
                         string args = string.Empty;
 
