@@ -47,8 +47,6 @@ namespace EvneNo.Deployment
                     displayNameTextBox.Text = config.SMDisplayName;
                     descriptionTextBox.Text = config.SMDescription;
                     break;
-                default:
-                    throw new ArgumentOutOfRangeException("displayType");
             }
         }
 

@@ -30,7 +30,7 @@ namespace Microsoft.Deployment.Compression.Cab
         /// </summary>
         public void Delete()
         {
-            string cabPath = LinuxPath(path);
+            string cabPath = NativeMethods.NativePath(path);
             if (File.Exists(cabPath))
             {
                 File.Delete(cabPath);
@@ -48,7 +48,7 @@ namespace Microsoft.Deployment.Compression.Cab
         /// <summary>
         /// Writes the cabinet, replacing any old one. Source file i goes in under the name
         /// fileNames[i]. A null sourceDirectory means the source names are full paths. The handler
-        /// (may be null) gets StartFile as gcab starts on each file and FinishArchive at the end.
+        /// (may be null) gets StartFile as gcab starts on each file.
         /// </summary>
         public void PackFiles(string sourceDirectory, IList<string> sourceFileNames, IList<string> fileNames,
             CompressionLevel compLevel, EventHandler<ArchiveProgressEventArgs> progressHandler)
@@ -63,11 +63,11 @@ namespace Microsoft.Deployment.Compression.Cab
                 for (int i = 0; i < sourceFileNames.Count; i++)
                 {
                     string source = sourceDirectory == null ? sourceFileNames[i] : Path.Combine(sourceDirectory, sourceFileNames[i]);
-                    File.Copy(LinuxPath(source), Path.Combine(stagingDir, fileNames[i]));
+                    File.Copy(NativeMethods.NativePath(source), Path.Combine(stagingDir, fileNames[i]));
                 }
 
                 StringBuilder arguments = new StringBuilder(compLevel == CompressionLevel.None ? "-c -v " : "-c -v -z ");
-                arguments.Append(Quote(LinuxPath(path)));
+                arguments.Append(Quote(NativeMethods.NativePath(path)));
                 foreach (string name in fileNames)
                 {
                     arguments.Append(' ').Append(Quote(name));
@@ -90,7 +90,10 @@ namespace Microsoft.Deployment.Compression.Cab
                     string line;
                     while ((line = gcab.StandardOutput.ReadLine()) != null)
                     {
-                        Report(progressHandler, ArchiveProgressType.StartFile);
+                        if (progressHandler != null)
+                        {
+                            progressHandler(this, new ArchiveProgressEventArgs(ArchiveProgressType.StartFile));
+                        }
                     }
 
                     gcab.WaitForExit();
@@ -100,8 +103,6 @@ namespace Microsoft.Deployment.Compression.Cab
                             gcab.ExitCode, path, errors.ToString().Trim()));
                     }
                 }
-
-                Report(progressHandler, ArchiveProgressType.FinishArchive);
             }
             finally
             {
@@ -109,21 +110,6 @@ namespace Microsoft.Deployment.Compression.Cab
             }
         }
 
-        private void Report(EventHandler<ArchiveProgressEventArgs> progressHandler, ArchiveProgressType progressType)
-        {
-            if (progressHandler != null)
-            {
-                progressHandler(this, new ArchiveProgressEventArgs(progressType));
-            }
-        }
-
-        /// <summary>
-        /// The Linux path for a path the callers may write Windows style (".\lic.cab").
-        /// </summary>
-        private static string LinuxPath(string somePath)
-        {
-            return NativeMethods.NativePath(somePath);
-        }
 
         private static string Quote(string argument)
         {

@@ -22,10 +22,7 @@ namespace Microsoft.Deployment.Compression
     public enum ArchiveProgressType
     {
         /// <summary>A file is about to go into the cabinet.</summary>
-        StartFile,
-
-        /// <summary>The cabinet has been written.</summary>
-        FinishArchive
+        StartFile
     }
 
     /// <summary>
