@@ -38,6 +38,9 @@ namespace Microsoft.Deployment.WindowsInstaller
         internal static extern bool libmsi_database_commit(IntPtr db, ref IntPtr error);
 
         [DllImport(LibMsi)]
+        internal static extern IntPtr libmsi_database_get_primary_keys(IntPtr db, byte[] table, ref IntPtr error);
+
+        [DllImport(LibMsi)]
         internal static extern IntPtr libmsi_query_new(IntPtr db, byte[] query, ref IntPtr error);
 
         [DllImport(LibMsi)]

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace Microsoft.Deployment.WindowsInstaller
 {
@@ -99,6 +100,12 @@ namespace Microsoft.Deployment.WindowsInstaller
         /// </summary>
         public void Execute(string sql, Record record)
         {
+            Match delete = Regex.Match(sql, @"^\s*DELETE\s+FROM\s+(\S+)(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (delete.Success && record == null && DeleteEachRow(delete.Groups[1].Value, delete.Groups[2].Value))
+            {
+                return;
+            }
+
             using (View view = OpenView(sql))
             {
                 // libmsi gives column types for INSERT (its listed columns) but crashes when asked
@@ -119,6 +126,40 @@ namespace Microsoft.Deployment.WindowsInstaller
 
                 view.Execute(record);
             }
+        }
+
+        /// <summary>
+        /// Deletes every row of the table that the rest of the DELETE (its WHERE, if any) matches.
+        /// libmsi removes the wrong rows when a DELETE matches more than one, so each matching row
+        /// is deleted on its own, by its primary key. Returns false, deleting nothing, for a table
+        /// that libmsi gives no keys for (_Streams); the DELETE then runs as it is.
+        /// </summary>
+        private bool DeleteEachRow(string table, string where)
+        {
+            IntPtr error = IntPtr.Zero;
+            IntPtr keyRecord = NativeMethods.libmsi_database_get_primary_keys(Handle, NativeMethods.Utf8(table.Trim('`')), ref error);
+            NativeMethods.Check(keyRecord != IntPtr.Zero, error, "Primary keys of " + table);
+            string[] keys;
+            using (Record names = new Record(keyRecord))
+            {
+                keys = Enumerable.Range(1, names.FieldCount).Select(field => "`" + names.GetString(field) + "`").ToArray();
+            }
+            if (keys.Length == 0)
+            {
+                return false;
+            }
+
+            IList values = ExecuteQuery("SELECT " + string.Join(", ", keys) + " FROM " + table + where);
+            string deleteByKey = "DELETE FROM " + table + " WHERE " + string.Join(" AND ", keys.Select(key => key + " = ?"));
+            for (int row = 0; row < values.Count; row += keys.Length)
+            {
+                using (View view = OpenView(deleteByKey))
+                using (Record key = new Record(values.Cast<object>().Skip(row).Take(keys.Length).ToArray()))
+                {
+                    view.Execute(key);
+                }
+            }
+            return true;
         }
 
         /// <summary>

@@ -113,7 +113,8 @@ namespace EvneNo.Deployment.Tests
 
             Assert.Equal(keepsOcr, Row(Out, "Component", "OCR") != null);
             Assert.Equal(keepsOcr, Streams(Out).Contains("ocr.cab"));
-            Assert.Equal(keepsOcr, Rows(Out, "File").Any(r => r[1] == "OCR"));
+            Assert.Equal(keepsOcr ? 2 : 0, Rows(Out, "File").Count(r => r[1] == "OCR"));
+            Assert.Equal(keepsOcrNet ? 2 : 0, Rows(Out, "File").Count(r => r[1] == "OCRNet"));
             Assert.Equal(keepsOcrNet, Row(Out, "Component", "OCRNet") != null);
             Assert.Equal(keepsOcrNet, Streams(Out).Contains("ocrnet.cab"));
             Assert.Equal(keepsOcrNet, Row(Out, "Directory", "OCRNet") != null);
@@ -206,24 +207,25 @@ namespace EvneNo.Deployment.Tests
             Build(SetupOCR, "-noocr", "-ocrfiles", Zip("ocr.zip", "a.dll"), "-ocrnetfiles", Zip("ocrnet.zip", "n.dll"));
 
             Assert.Null(Row(Out, "Component", "OCR"));
-            Assert.Equal(new[] { "IDFOCRNet0" }, Rows(Out, "File").Where(r => r[1] == "OCRNet").Select(r => r[0]));
+            Assert.Equal(new[] { "IDFOCRNet0", "IDFOCRNet1" }, Rows(Out, "File").Where(r => r[1] == "OCRNet").Select(r => r[0]).OrderBy(n => n));
             Assert.DoesNotContain(Rows(Out, "File"), r => r[2] == "n.dll");
         }
 
         [Fact]
         public void SharePointFilesAreAddedAndCanBeRemoved()
         {
-            Build(Setup, "-sharepointfiles", Zip("sp.zip", "sp.wsp"));
+            Build(Setup, "-sharepointfiles", Zip("sp.zip", "sp.wsp", "spb.dll"));
 
-            Assert.Equal(new[] { "IDFSharePoint0", "SharePoint", "sp.wsp|sp.wsp", "17", "", "", "512", "2" }, Row(Out, "File", "IDFSharePoint0"));
+            string[] wsp = Rows(Out, "File").Single(r => r[2] == "sp.wsp|sp.wsp");
+            Assert.Equal(new[] { "SharePoint", "17", "", "", "512" }, new[] { wsp[1], wsp[3], wsp[4], wsp[5], wsp[6] });
             Assert.Equal(new[] { "SharePoint", "INSTALLDIR", "SharePoint" }, Row(Out, "Directory", "SharePoint"));
-            Assert.Equal(new[] { "IDFSharePoint0" }, CabinetEntries(Out, "sharepoint.cab"));
+            Assert.Equal(new[] { "IDFSharePoint0", "IDFSharePoint1" }, CabinetEntries(Out, "sharepoint.cab").OrderBy(n => n));
 
             string error = null;
             Assert.True(SharePoint.RemoveSharePointFiles(Out, ref error), error);
 
             Assert.Null(Row(Out, "Component", "SharePoint"));
-            Assert.Null(Row(Out, "File", "IDFSharePoint0"));
+            Assert.DoesNotContain(Rows(Out, "File"), r => r[1] == "SharePoint");
             Assert.Null(Row(Out, "Media", "2"));
             Assert.Null(Row(Out, "RemoveFile", "SharePointDir"));
             Assert.DoesNotContain("sharepoint.cab", Streams(Out));
