@@ -91,14 +91,20 @@ namespace EvneNo.Deployment
             client.DownloadFileCompleted += client_DownloadFileCompleted;
             // DOWNLOADED_FILE is relative, so the file lands in the process's current directory,
             // which need not be Application.StartupPath.
-            client.DownloadFileAsync(new Uri("http://www.vendor.example/software/EvneNoSetupOCR.exe"), DOWNLOADED_FILE);
+            client.DownloadFileAsync(new Uri("https://www.vendor.example/software/EvneNoSetupOCR.exe"), DOWNLOADED_FILE);
         }
 
         void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            // The build is re-enabled and the path is filled in whenever the completed event
-            // fires. This handler does not read e.Error or e.Cancelled.
+            // The build is re-enabled whenever the completed event fires; the path is filled in
+            // only when the download succeeded.
+            ((WebClient)sender).Dispose();
             buildMSIButton.Enabled = true;
+            if (e.Error != null || e.Cancelled)
+            {
+                MessageBox.Show("Download failed. " + (e.Error == null ? string.Empty : e.Error.Message), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
             clientInstallerPathTextBox.Text = DOWNLOADED_FILE;
         }
 

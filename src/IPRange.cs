@@ -146,6 +146,8 @@ namespace EvneNo.Deployment
                 end = sbits | (end & ~tbits);
             } else {
                 if (bitsInQuery) {
+                    // A CIDR block runs from its network address, whatever host bits were given
+                    mstart = sbits;
                     end = sbits | ~tbits;
                 } else {
                     // "start" is an IP or a netmask

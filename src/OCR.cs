@@ -79,6 +79,9 @@ namespace EvneNo.Deployment
                 // Temporary copy in the current working directory, not beside the package. It is
                 // deleted only on the success path.
                 string ocrCabPath = ".\\" + OcrNetCabName;
+                // A copy left by an earlier failed run is removed, so only this package's stream
+                // can be put back.
+                File.Delete(ocrCabPath);
 
                 //Extract ocr.net files to local folder
                 using (WindowsInstaller.Database database = new WindowsInstaller.Database(outputFilePath, WindowsInstaller.DatabaseOpenMode.ReadOnly))
@@ -118,17 +121,14 @@ namespace EvneNo.Deployment
 
 
 
-                //Remove both cab streams
+                //Remove both cab streams, and put the OCR.Net one back in the same transaction so a
+                //failure leaves the package unchanged
                 using (WindowsInstaller.Database database = new WindowsInstaller.Database(outputFilePath, WindowsInstaller.DatabaseOpenMode.Transact))
                 {
                     ProcessDeleteQuery(database, "_Streams", "Name = '" + OcrNetCabName + "'");
                     ProcessDeleteQuery(database, "_Streams", "Name = '" + LegacyOcrCabName + "'");
-                    database.Commit();
-                }
 
-                //Add OCR.Net Files Back over
-                using (WindowsInstaller.Database database = new WindowsInstaller.Database(outputFilePath, WindowsInstaller.DatabaseOpenMode.Transact))
-                {
+                    //Add OCR.Net Files Back over
                     using (WindowsInstaller.Record record = new WindowsInstaller.Record(2))
                     {
                         record.SetString(1, OcrNetCabName);
@@ -379,6 +379,10 @@ namespace EvneNo.Deployment
             }
             catch (Exception ex)
             {
+                if (ShowHideOCRProgress != null)
+                {
+                    ShowHideOCRProgress(false, string.Empty, 0);
+                }
                 errorMessage = ex.Message;
                 return false;
             }

@@ -148,12 +148,13 @@ namespace EvneNo.Deployment
                 try
                 {
                     // A dash-stripped switch name is matched to the enum, ignoring case; any parse
-                    // failure leaves enumObj null and becomes InvalidArgument.
+                    // failure leaves enumObj null, and it or a number that names no switch becomes
+                    // InvalidArgument.
                     enumObj = Enum.Parse(typeof(CommandSwitchType), cmd.Replace("-", ""), true);
                 }
                 catch { }
 
-                if (enumObj == null)
+                if (enumObj == null || !Enum.IsDefined(typeof(CommandSwitchType), enumObj))
                 {
                     PrintStatusMessage(string.Format("Invalid Argument: [{0}]", cmd));
                     return ExitCode.InvalidArgument;

@@ -420,6 +420,10 @@ namespace EvneNo.Deployment
             }
             catch (Exception ex)
             {
+                if (ShowHideSharePointProgress != null)
+                {
+                    ShowHideSharePointProgress(false, string.Empty, 0);
+                }
                 errorMessage = ex.Message;
                 return false;
             }

@@ -81,7 +81,7 @@ namespace EvneNo.Deployment
             p.StartInfo.FileName = exeFileInfo.FullName;
             // The extraction directory is taken from the first entry. This is correct only because
             // all four entries share the same directory.
-            p.StartInfo.Arguments = "/msidir=" + extractFileList[0].DirectoryName;
+            p.StartInfo.Arguments = "/msidir=\"" + extractFileList[0].DirectoryName + "\"";
             p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             p.StartInfo.UseShellExecute = false;
             p.StartInfo.WorkingDirectory = exeFileInfo.DirectoryName;
@@ -89,6 +89,7 @@ namespace EvneNo.Deployment
             // Blocks until the setup program exits. The exit code is never checked; success is
             // judged only by whether an expected msi file appears.
             p.WaitForExit();
+            p.Dispose();
 
             FileInfo msiFile = null;
 
@@ -527,12 +528,14 @@ namespace EvneNo.Deployment
         /// <summary>
         /// Builds the File table's "short|long" name. A base name longer than 8 characters becomes
         /// its first 6 characters plus "~1"; for example "Reference.txt" becomes
-        /// "Refere~1.txt|Reference.txt". The extension is never shortened, and two long names with
-        /// the same first six characters produce the same short name.
+        /// "Refere~1.txt|Reference.txt". An extension keeps at most its first 3 characters, so
+        /// "notes.json" becomes "notes.jso|notes.json", and two long names with the same first six
+        /// characters produce the same short name.
         /// </summary>
         public static string GetFileName(FileInfo info)
         {
             string fileShortNameNoExt = info.Name.Substring(0, info.Name.Length - info.Extension.Length);
+            string fileShortExt = info.Extension.Length > 4 ? info.Extension.Substring(0, 4) : info.Extension;
 
             //handle long file names
             if (fileShortNameNoExt.Length > 8)
@@ -540,7 +543,7 @@ namespace EvneNo.Deployment
                 fileShortNameNoExt = fileShortNameNoExt.Substring(0, 6) + "~1";
             }
 
-            return fileShortNameNoExt + info.Extension + "|" + info.Name;
+            return fileShortNameNoExt + fileShortExt + "|" + info.Name;
         }
         
         public static bool LoadRegestrySettings(string regFilePath, string outputFilePath, ref string errorMessage)

@@ -54,6 +54,18 @@ namespace EvneNo.Deployment.Tests
         }
 
         [Fact]
+        public void SetupExtractsIntoAWorkingFolderWithASpace()
+        {
+            string spaced = Path.Combine(work, "with space");
+            Directory.CreateDirectory(spaced);
+
+            Run run = Builder(spaced, "-installer", Setup, "-output", Out, "-quiet");
+
+            Assert.True(run.ExitCode == 0, run.Log);
+            Assert.Equal("1", Property(Out, "INSTALLIDFSERVICE"));
+        }
+
+        [Fact]
         public void ExistingOutputIsReplacedAndBareNameLandsBesideSetup()
         {
             string setupDir = NewFolder();
@@ -118,6 +130,35 @@ namespace EvneNo.Deployment.Tests
             Assert.Equal(keepsOcrNet, Row(Out, "Component", "OCRNet") != null);
             Assert.Equal(keepsOcrNet, Streams(Out).Contains("ocrnet.cab"));
             Assert.Equal(keepsOcrNet, Row(Out, "Directory", "OCRNet") != null);
+        }
+
+        [Fact]
+        public void KeepingOcrNetOnlyFailsWithoutChangeWhenItsCabinetIsMissing()
+        {
+            Command(SetupOCR, "/msidir=" + work);
+            string msi = Path.Combine(work, "EvneNoSetupOCR.msi");
+            using (var db = new Microsoft.Deployment.WindowsInstaller.Database(msi, Microsoft.Deployment.WindowsInstaller.DatabaseOpenMode.Transact))
+            {
+                db.Execute("DELETE FROM _Streams WHERE Name = 'ocrnet.cab'");
+                db.Commit();
+            }
+            // A copy left in the working folder by an earlier failed run
+            File.WriteAllText(Path.Combine(work, "ocrnet.cab"), "stale");
+            string oldDirectory = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(work);
+            try
+            {
+                string error = null;
+                Assert.False(OCR.ProcessKeepOCRNetOnly(msi, ref error));
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(oldDirectory);
+            }
+
+            Assert.Contains("ocr.cab", Streams(msi));
+            Assert.DoesNotContain("ocrnet.cab", Streams(msi));
+            Assert.NotNull(Row(msi, "Component", "OCR"));
         }
 
         [Fact]
@@ -258,6 +299,8 @@ namespace EvneNo.Deployment.Tests
         {
             string extra = Path.Combine(work, "ReadMeFirst.txt");
             File.WriteAllText(extra, "extra");
+            string json = Path.Combine(work, "notes.json");
+            File.WriteAllText(json, "{}");
             string xml = Options(
                 "<InstallerUIOptions><InstallationMode>DisableTypical</InstallationMode>" +
                 "<UninstallUserSettings>ForceRemoval</UninstallUserSettings><LicenseAgree>true</LicenseAgree></InstallerUIOptions>" +
@@ -265,7 +308,7 @@ namespace EvneNo.Deployment.Tests
                 "<WindowsIntegration><AddOutlookIntegration>true</AddOutlookIntegration><SuppressNet4Prompt>true</SuppressNet4Prompt></WindowsIntegration>" +
                 "<LaunchOptions><LaunchIDFAfterInstall>ForceLaunch</LaunchIDFAfterInstall>" +
                 "<ApplyCommandLineOptions>InitialLaunchAndShortcuts</ApplyCommandLineOptions><JobMode>true</JobMode></LaunchOptions>" +
-                "<AdditionalFiles><File>" + extra + "</File></AdditionalFiles>" +
+                "<AdditionalFiles><File>" + extra + "</File><File>" + json + "</File></AdditionalFiles>" +
                 "<Upgrade><MergeAdminRegSettingsOnUpgrade>true</MergeAdminRegSettingsOnUpgrade></Upgrade>");
 
             Run run = Build(Setup, "-advanced", xml);
@@ -285,7 +328,8 @@ namespace EvneNo.Deployment.Tests
             Assert.Equal("1", Property(Out, "MergeAdminRegSettingsOnUpgrade"));
             Assert.Equal("Yes", Property(Out, "IAgree"));
             Assert.Equal(new[] { "ADLFILE0", "MainExecutable", "ReadMe~1.txt|ReadMeFirst.txt", "5", "", "", "512", "2" }, Row(Out, "File", "ADLFILE0"));
-            Assert.Equal(new[] { "ADLFILE0" }, CabinetEntries(Out, "adl.cab"));
+            Assert.Equal("notes.jso|notes.json", Row(Out, "File", "ADLFILE1")[2]);
+            Assert.Equal(new[] { "ADLFILE0", "ADLFILE1" }, CabinetEntries(Out, "adl.cab").OrderBy(n => n));
         }
 
         [Theory]

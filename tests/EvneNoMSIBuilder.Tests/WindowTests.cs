@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -327,10 +329,13 @@ namespace EvneNo.Deployment.Tests
             Assert.Equal(work + "/" + url, File.ReadAllText(record).Trim());
         }
 
-        [Fact]
-        public void DownloadClientExeSavesTheSetupProgramAndFillsTheInstallerField()
+        /// <summary>
+        /// Runs form.DownloadClientExe through a one-connection proxy on loopback until done is
+        /// true; answer gets the connection once the proxy has read the request. Returns that
+        /// request's first line.
+        /// </summary>
+        private string Download(Action<Stream> answer, Func<bool> done)
         {
-            byte[] body = Encoding.ASCII.GetBytes("stand-in setup program");
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             IWebProxy oldProxy = WebRequest.DefaultWebProxy;
@@ -348,41 +353,105 @@ namespace EvneNo.Deployment.Tests
                 {
                     client.ReceiveTimeout = client.SendTimeout = 10000;
                     NetworkStream stream = client.GetStream();
-                    var reader = new StreamReader(stream, Encoding.ASCII);
-                    request = reader.ReadLine();
-                    while (!string.IsNullOrEmpty(reader.ReadLine()))
-                    {
-                    }
-                    byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/octet-stream\r\nContent-Length: "
-                        + body.Length + "\r\nConnection: close\r\n\r\n");
-                    stream.Write(head, 0, head.Length);
-                    stream.Write(body, 0, body.Length);
+                    request = ReadRequest(stream);
+                    answer(stream);
                 }
             }) { IsBackground = true };
             server.Start();
             try
             {
                 WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
-                TextBox installer = Get<TextBox>("clientInstallerPathTextBox");
 
                 form.DownloadClientExe();
 
-                for (DateTime deadline = DateTime.Now.AddSeconds(30); installer.Text.Length == 0;)
+                for (DateTime deadline = DateTime.Now.AddSeconds(30); !done();)
                 {
                     Assert.True(DateTime.Now < deadline, "the download did not complete");
                     Application.DoEvents();
                     Thread.Sleep(20);
                 }
-                Assert.Equal(@".\EvneNoSetupOCR.exe", installer.Text);
                 Assert.True(server.Join(10000), "the loopback server did not finish");
-                Assert.Equal("GET http://www.vendor.example/software/EvneNoSetupOCR.exe HTTP/1.1", request);
-                Assert.Equal(body, File.ReadAllBytes(Path.Combine(work, "EvneNoSetupOCR.exe")));
+                return request;
             }
             finally
             {
                 WebRequest.DefaultWebProxy = oldProxy;
                 listener.Stop();
             }
+        }
+
+        private static string ReadRequest(Stream stream)
+        {
+            var reader = new StreamReader(stream, Encoding.ASCII);
+            string request = reader.ReadLine();
+            while (!string.IsNullOrEmpty(reader.ReadLine()))
+            {
+            }
+            return request;
+        }
+
+        private static void Write(Stream stream, string head, byte[] body)
+        {
+            byte[] bytes = Encoding.ASCII.GetBytes(head);
+            stream.Write(bytes, 0, bytes.Length);
+            stream.Write(body, 0, body.Length);
+        }
+
+        [Fact]
+        public void DownloadClientExeSavesTheSetupProgramAndFillsTheInstallerField()
+        {
+            // The download goes over https through the proxy's tunnel, served with a certificate
+            // made here that only this test's own check accepts.
+            string keys = TestSupport.NewFolder();
+            TestSupport.Command("openssl", "req -x509 -newkey rsa:2048 -nodes -subj /CN=www.vendor.example -keyout \"" + keys + "/key.pem\" -out \"" + keys + "/cert.pem\"");
+            TestSupport.Command("openssl", "pkcs12 -export -inkey \"" + keys + "/key.pem\" -in \"" + keys + "/cert.pem\" -out \"" + keys
+                + "/cert.pfx\" -passout pass: -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
+            var certificate = new X509Certificate2(Path.Combine(keys, "cert.pfx"), "");
+            byte[] body = Encoding.ASCII.GetBytes("stand-in setup program");
+            TextBox installer = Get<TextBox>("clientInstallerPathTextBox");
+            string tunnelled = null;
+            ServicePointManager.ServerCertificateValidationCallback = (sender, cert, chain, errors) => cert.GetCertHashString() == certificate.GetCertHashString();
+            try
+            {
+                string request = Download(stream =>
+                {
+                    Write(stream, "HTTP/1.1 200 Connection established\r\n\r\n", new byte[0]);
+                    using (var tls = new SslStream(stream))
+                    {
+                        tls.AuthenticateAsServer(certificate);
+                        tunnelled = ReadRequest(tls);
+                        Write(tls, "HTTP/1.1 200 OK\r\nContent-Type: application/octet-stream\r\nContent-Length: "
+                            + body.Length + "\r\nConnection: close\r\n\r\n", body);
+                    }
+                }, () => installer.Text.Length > 0);
+
+                Assert.Equal("CONNECT www.vendor.example:443 HTTP/1.1", request);
+            }
+            finally
+            {
+                ServicePointManager.ServerCertificateValidationCallback = null;
+            }
+            Assert.Equal("GET /software/EvneNoSetupOCR.exe HTTP/1.1", tunnelled);
+            Assert.Equal(@".\EvneNoSetupOCR.exe", installer.Text);
+            Assert.Equal(body, File.ReadAllBytes(Path.Combine(work, "EvneNoSetupOCR.exe")));
+        }
+
+        [Fact]
+        public void DownloadClientExeShowsAFailureAndLeavesTheInstallerFieldEmpty()
+        {
+            bool answered = false;
+
+            List<string> seen = WithDialogs(
+                () => Download(stream => Write(stream, "HTTP/1.1 502 Bad Gateway\r\nContent-Length: 0\r\nConnection: close\r\n\r\n", new byte[0]), () => answered),
+                f =>
+                {
+                    answered = true;
+                    f.DialogResult = DialogResult.OK;
+                });
+
+            Assert.StartsWith("Error|Download failed.", seen.Single());
+            Assert.Equal("", Get<TextBox>("clientInstallerPathTextBox").Text);
+            Assert.True(Get<Button>("buildMSIButton").Enabled);
         }
     }
 }
