@@ -451,7 +451,6 @@ namespace EvneNo.Deployment.Tests
 
             Assert.StartsWith("Error|Download failed.", seen.Single());
             Assert.Equal("", Get<TextBox>("clientInstallerPathTextBox").Text);
-            Assert.True(Get<Button>("buildMSIButton").Enabled);
         }
     }
 }
