@@ -40,14 +40,14 @@ namespace EvneNo.Deployment
         {
             // These repeat the designer defaults, so the ports and checkbox states are fixed here
             // even if the designer values change.
-            postgreSqlPortInput.Value = 5433;
-            pgBouncerPortInput.Value = 6433;
+            postgreSqlPortInput.Value = Utility.DefaultPostgreSqlPort;
+            pgBouncerPortInput.Value = Utility.DefaultPgBouncerPort;
             // Setting Checked to true fires CheckedChanged only if the value changes, so the IP
             // box's enabled state depends on this staying in step with the designer.
-            configurePgBouncerFirewallCheckBox.Checked = true;
+            configurePgBouncerFirewallCheckBox.Checked = Utility.DefaultConfigurePgBouncerFirewall;
 
-            removeRmqCheckbox.Checked = false;
-            removeErlangCheckbox.Checked = false;
+            removeRmqCheckbox.Checked = Utility.DefaultRemoveRmq;
+            removeErlangCheckbox.Checked = Utility.DefaultRemoveErlang;
         }
 
         private void AddOCRDropDownOptions()

@@ -31,10 +31,10 @@ namespace EvneNo.Deployment
                 return zero;
 
             string[] parts = address.Split ('.');
-            if (parts.Length != 4)
+            if (parts.Length != IPPartsCount)
                 return zero;
 
-            byte[] ip = new byte [4];
+            byte[] ip = new byte [IPPartsCount];
             for (int i = 0; i < IPPartsCount; i++)
             {
                 byte b;

@@ -869,22 +869,22 @@ namespace EvneNo.Deployment
                 {
                     // A service row is updated only when its display name or description differs
                     // from the built-in text, so unchanged services keep the msi's own values.
-                    if (string.Compare(config.EPSDisplayName, "Torrotec Endpoint Service") != 0 ||
-                        string.Compare(config.EPSDescription, "Endpoint Service for communication with the Torrotec Console") != 0)
+                    if (string.Compare(config.EPSDisplayName, ServicesConfiguration.DefaultEpsDisplayName) != 0 ||
+                        string.Compare(config.EPSDescription, ServicesConfiguration.DefaultEpsDescription) != 0)
                     {
                         dbMSI.Execute("UPDATE ServiceInstall SET DisplayName = ?, Description = ? WHERE ServiceInstall = 'IDFEPSvc'", 
                             new Record(config.EPSDisplayName, config.EPSDescription));
                     }
 
-                    if (string.Compare(config.DriveDisplayName, "Torrotec Endpoint Watcher") != 0 ||
-                        string.Compare(config.DriveDescription, "Torrotec Service for monitoring removable drives") != 0)
+                    if (string.Compare(config.DriveDisplayName, ServicesConfiguration.DefaultDriveDisplayName) != 0 ||
+                        string.Compare(config.DriveDescription, ServicesConfiguration.DefaultDriveDescription) != 0)
                     {
                         dbMSI.Execute("UPDATE ServiceInstall SET DisplayName = ?, Description = ? WHERE ServiceInstall = 'IDFDWSvc'", 
                             new Record(config.DriveDisplayName, config.DriveDescription));
                     }
 
-                    if (string.Compare(config.SMDisplayName, "Torrotec Services Monitor") != 0 ||
-                        string.Compare(config.SMDescription, "Torrotec Service for monitoring other Torrotec services") != 0)
+                    if (string.Compare(config.SMDisplayName, ServicesConfiguration.DefaultSMDisplayName) != 0 ||
+                        string.Compare(config.SMDescription, ServicesConfiguration.DefaultSMDescription) != 0)
                     {
                         dbMSI.Execute("UPDATE ServiceInstall SET DisplayName = ?, Description = ? WHERE ServiceInstall = 'IDFWDSvc'", 
                             new Record(config.SMDisplayName, config.SMDescription));
