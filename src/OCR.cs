@@ -241,9 +241,9 @@ namespace EvneNo.Deployment
                     return true;
                 }
 
-                FileInfo ocrFile = new FileInfo(outputFilePath);
+                FileInfo msiFile = new FileInfo(outputFilePath);
                 //create temp directory that we'll pack into a cab
-                DirectoryInfo tempDir = new DirectoryInfo(Path.Combine(ocrFile.Directory.ToString(), "OCRTemp"));
+                DirectoryInfo tempDir = new DirectoryInfo(Path.Combine(msiFile.Directory.ToString(), "OCRTemp"));
                 if (tempDir.Exists)
                 {
                     tempDir.Delete(true);

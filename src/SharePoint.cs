@@ -229,7 +229,7 @@ namespace EvneNo.Deployment
                 {
                     string directoryPath = sharepointDirKey;
 
-                    string componentFeatures = "{29CB45FB-6F68-4BD4-AB34-6B67825C71C3}";
+                    string componentGuid = "{29CB45FB-6F68-4BD4-AB34-6B67825C71C3}";
 
                     #region Table Component
 
@@ -245,7 +245,7 @@ namespace EvneNo.Deployment
                         new Record(new object[]
                                     {
                                         sharepointComponentName,
-                                        componentFeatures,
+                                        componentGuid,
                                         directoryPath,
                                         0,
                                         null,
