@@ -206,16 +206,16 @@ namespace EvneNo.Deployment
                                 switch (xmlNode.Name)
                                 {
                                     case "SuppressUserConfiguration":
-                                        options.SuppressUI = GetXmlBoolValue(node as XmlNode);
+                                        options.SuppressUI = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "DisplayEndpointServiceFeature":
-                                        options.DisplayEndpointServiceFeature = GetXmlBoolValue(node as XmlNode);
+                                        options.DisplayEndpointServiceFeature = GetXmlBoolValue(xmlNode);
                                         break;
                                     // Only DisableCustom and DisableTypical change anything; any
                                     // other valid value leaves both installs enabled. Repeating
                                     // the element can set both flags, which Validate then rejects.
                                     case "InstallationMode":
-                                        InstallationModes installationMode = GetXmlEnumValue<InstallationModes>(node as XmlNode);
+                                        InstallationModes installationMode = GetXmlEnumValue<InstallationModes>(xmlNode);
                                         switch (installationMode)
                                         {
                                             case InstallationModes.DisableCustom:
@@ -229,7 +229,7 @@ namespace EvneNo.Deployment
                                     // Only ForceRemoval and ForceSave set a flag; setting both
                                     // through repeated elements fails validation.
                                     case "UninstallUserSettings":
-                                        UserSettingsModes uninstallMode = GetXmlEnumValue<UserSettingsModes>(node as XmlNode);
+                                        UserSettingsModes uninstallMode = GetXmlEnumValue<UserSettingsModes>(xmlNode);
                                         switch (uninstallMode)
                                         {
                                             case UserSettingsModes.ForceRemoval:
@@ -241,79 +241,79 @@ namespace EvneNo.Deployment
                                         }
                                         break;
                                     case "LicenseAgree":
-                                        options.LicenseAgree = GetXmlBoolValue(node as XmlNode);
+                                        options.LicenseAgree = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "DisableVisualC2015Update3Check":
-                                        options.DisableVisualC2015Update3Check = GetXmlBoolValue(node as XmlNode);
+                                        options.DisableVisualC2015Update3Check = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "AddStartMenuShortcuts":
-                                        options.StartMenuShortcuts = GetXmlBoolValue(node as XmlNode);
+                                        options.StartMenuShortcuts = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "AddIDFStartMenuShortcut":
-                                        options.IDFStartMenuShortcut = GetXmlBoolValue(node as XmlNode);
+                                        options.IDFStartMenuShortcut = GetXmlBoolValue(xmlNode);
                                         // Only the per-shortcut elements set this flag; it decides
                                         // how the master shortcut flag is reconciled after the
                                         // loop.
                                         hasStartMenuShortcutOptions = true;
                                         break;
                                     case "AddPasswordVaultStartMenuShortcut":
-                                        options.PasswordVaultStartMenuShortcut = GetXmlBoolValue(node as XmlNode);
+                                        options.PasswordVaultStartMenuShortcut = GetXmlBoolValue(xmlNode);
                                         hasStartMenuShortcutOptions = true;
                                         break;
                                     case "AddHelpStartMenuShortcut":
-                                        options.HelpStartMenuShortcut = GetXmlBoolValue(node as XmlNode);
+                                        options.HelpStartMenuShortcut = GetXmlBoolValue(xmlNode);
                                         hasStartMenuShortcutOptions = true;
                                         break;
                                     case "AddDesktopShortcuts":
-                                        options.DesktopShortcuts = GetXmlBoolValue(node as XmlNode);
+                                        options.DesktopShortcuts = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "AddFileAssociations":
-                                        options.FileAssociations = GetXmlBoolValue(node as XmlNode);
+                                        options.FileAssociations = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "AddExplorerIntegration":
-                                        options.ExplorerIntegration = GetXmlBoolValue(node as XmlNode);
+                                        options.ExplorerIntegration = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "AddExplorerIntegrationClassification":
-                                        options.ExplorerIntegrationClassification = GetXmlBoolValue(node as XmlNode);
+                                        options.ExplorerIntegrationClassification = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "AddOfficeIntegration":
-                                        options.OfficeIntegration = GetXmlBoolValue(node as XmlNode);
+                                        options.OfficeIntegration = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "AddOutlookIntegration":
-                                        options.OutlookIntegration = GetXmlBoolValue(node as XmlNode);
+                                        options.OutlookIntegration = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "AddAcrobatIntegration":
-                                        options.AcrobatIntegration = GetXmlBoolValue(node as XmlNode);
+                                        options.AcrobatIntegration = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "SuppressNet4Prompt":
-                                        options.SuppressNET4Prompt = GetXmlBoolValue(node as XmlNode);
+                                        options.SuppressNET4Prompt = GetXmlBoolValue(xmlNode);
                                         break;
                                     // Only ForceLaunch turns LaunchOnExit on; other values leave
                                     // it at its default of false.
                                     case "LaunchIDFAfterInstall":
-                                        var launchAfterInstall = GetXmlEnumValue<LaunchAfterInstallOptions>(node as XmlNode);
+                                        var launchAfterInstall = GetXmlEnumValue<LaunchAfterInstallOptions>(xmlNode);
                                         if (launchAfterInstall == LaunchAfterInstallOptions.ForceLaunch)
                                         {
                                             options.LaunchOnExit = true;
                                         }
                                         break;
                                     case "ApplyCommandLineOptions":
-                                        options.ApplyCommandLineTo = GetXmlEnumValue<ApplyCommandLineOptions>(node as XmlNode);
+                                        options.ApplyCommandLineTo = GetXmlEnumValue<ApplyCommandLineOptions>(xmlNode);
                                         break;
                                     case "JobMode":
-                                        options.JobModeCommandLine = GetXmlBoolValue(node as XmlNode);
+                                        options.JobModeCommandLine = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "ConfigurationFile":
-                                        options.ConfigurationFileCommandLine = GetXmlBoolValue(node as XmlNode);
+                                        options.ConfigurationFileCommandLine = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "PasswordVault":
-                                        options.PasswordVaultCommandLine = GetXmlBoolValue(node as XmlNode);
+                                        options.PasswordVaultCommandLine = GetXmlBoolValue(xmlNode);
                                         break;
                                     case "ConfigurationFilePath":
-                                        options.ConfigurationFilePath = (node as XmlNode).InnerText;
+                                        options.ConfigurationFilePath = xmlNode.InnerText;
                                         break;
                                     case "MergeAdminRegSettingsOnUpgrade":
-                                        options.MergeAdminRegSettingsOnUpgrade = GetXmlBoolValue(node as XmlNode);
+                                        options.MergeAdminRegSettingsOnUpgrade = GetXmlBoolValue(xmlNode);
                                         break;
                                     // Each File element must name an existing file at build time.
                                     // Any failure, including an invalid path, is rethrown with an
@@ -322,10 +322,10 @@ namespace EvneNo.Deployment
                                     case "File":
                                         try
                                         {
-                                            var additionalToProcess = new FileInfo((node as XmlNode).InnerText);
+                                            var additionalToProcess = new FileInfo(xmlNode.InnerText);
                                             if (!additionalToProcess.Exists)
                                             {
-                                                throw new Exception(string.Format("File does not exist [{0}].", (node as XmlNode).InnerText));
+                                                throw new Exception(string.Format("File does not exist [{0}].", xmlNode.InnerText));
                                             }
                                             options.AdditionalFilesList.Add(new AdditionalFileInfo(additionalToProcess));
                                         }
@@ -380,11 +380,9 @@ namespace EvneNo.Deployment
         /// </summary>
         private static T GetXmlEnumValue<T>(XmlNode node)
         {
-            T converted = default(T);
             try
             {
-                converted = (T)Enum.Parse(typeof(T), node.InnerText);
-                return converted;
+                return (T)Enum.Parse(typeof(T), node.InnerText);
             }
             catch
             {

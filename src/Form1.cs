@@ -123,10 +123,9 @@ namespace EvneNo.Deployment
         /// </summary>
         private void handleNumericInputEmptyText(NumericUpDown control)
         {
-            var numericControl = (UpDownBase)control;
-            if (string.IsNullOrEmpty(numericControl.Text))
+            if (string.IsNullOrEmpty(control.Text))
             {
-                numericControl.Text = control.Value.ToString();
+                control.Text = control.Value.ToString();
             }
         }
 

@@ -86,7 +86,7 @@ namespace EvneNo.Deployment
                 //Extract ocr.net files to local folder
                 using (WindowsInstaller.Database database = new WindowsInstaller.Database(outputFilePath, WindowsInstaller.DatabaseOpenMode.ReadOnly))
                 {
-                    string selectQuery = string.Format("Select `Name`,`Data` From `_Streams`");
+                    string selectQuery = "Select `Name`,`Data` From `_Streams`";
                     WindowsInstaller.View view = database.OpenView(selectQuery);
 
                     view.Execute();

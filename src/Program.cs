@@ -198,7 +198,7 @@ namespace EvneNo.Deployment
                     // options.
                     if (option.CommandSwitch != CommandSwitchType.Quiet)
                     {
-                        commandList.Add(objOption as CommandOption);
+                        commandList.Add(option);
                     }
                 }
             }

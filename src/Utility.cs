@@ -31,7 +31,6 @@ namespace EvneNo.Deployment
         /// </summary>
         public static string GetOutputFilePath(string exeFilePath, string outputFilePath)
         {
-            FileInfo targetFileInfo = new FileInfo(outputFilePath);
             FileInfo exeFileInfo = new FileInfo(exeFilePath);
 
             if (string.IsNullOrEmpty(Path.GetDirectoryName(outputFilePath)))
