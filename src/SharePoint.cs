@@ -67,15 +67,9 @@ namespace EvneNo.Deployment
         {
             errorMessage = string.Empty;
 
-            string sharepointComponentName = SharepointComponentName;
-            string sharepointCabName = SharepointCabName;
-
-            string removeFileKey = RemoveFileKey;
-            string sharepointDirKey = SharepointDirKey;
-
             try
             {
-                if (!MSIHasSharePoint(outputFilePath, sharepointComponentName))
+                if (!MSIHasSharePoint(outputFilePath, SharepointComponentName))
                 {
                     //No SharePoint files in MSI so all is still well...
                     return true;
@@ -87,14 +81,14 @@ namespace EvneNo.Deployment
                     // The Media row names the cabinet as "#" plus this stream name, so the stream
                     // and the Media row are removed together. Rows that refer to the component go
                     // before the Directory and Component rows they point at.
-                    ProcessDeleteQuery(db, "_Streams", "Name = '" + sharepointCabName + "'");
-                    ProcessDeleteQuery(db, "Media", "Cabinet = '#" + sharepointCabName + "'");
-                    ProcessDeleteQuery(db, "File", "Component_ = '" + sharepointComponentName + "'");
-                    ProcessDeleteQuery(db, "RemoveFile", "FileKey = '" + removeFileKey + "'");
-                    ProcessDeleteQuery(db, "FeatureComponents", "Component_ = '" + sharepointComponentName + "'");
-                    ProcessDeleteQuery(db, "CreateFolder", "Directory_ = '" + sharepointDirKey + "'");
-                    ProcessDeleteQuery(db, "Directory", "Directory = '" + sharepointDirKey + "'");
-                    ProcessDeleteQuery(db, "Component", "Component = '" + sharepointComponentName + "'");
+                    ProcessDeleteQuery(db, "_Streams", "Name = '" + SharepointCabName + "'");
+                    ProcessDeleteQuery(db, "Media", "Cabinet = '#" + SharepointCabName + "'");
+                    ProcessDeleteQuery(db, "File", "Component_ = '" + SharepointComponentName + "'");
+                    ProcessDeleteQuery(db, "RemoveFile", "FileKey = '" + RemoveFileKey + "'");
+                    ProcessDeleteQuery(db, "FeatureComponents", "Component_ = '" + SharepointComponentName + "'");
+                    ProcessDeleteQuery(db, "CreateFolder", "Directory_ = '" + SharepointDirKey + "'");
+                    ProcessDeleteQuery(db, "Directory", "Directory = '" + SharepointDirKey + "'");
+                    ProcessDeleteQuery(db, "Component", "Component = '" + SharepointComponentName + "'");
 
                     db.Commit();
                 }
@@ -127,20 +121,13 @@ namespace EvneNo.Deployment
             {
                 errorMessage = string.Empty;
 
-                string sharepointComponentName = SharepointComponentName;
-
-                string sharepointCabName = SharepointCabName;
-
-                string removeFileKey = RemoveFileKey;
-                string sharepointDirKey = SharepointDirKey;
-
                 string sharepointDirValue = "SharePoint";
 
                 string fileKeyPrefix = "IDFSharePoint";
 
                 // The component row is the marker checked here. It is written in the same commit
                 // as everything else, so a failed run leaves no marker.
-                if (MSIHasSharePoint(outputFilePath, sharepointComponentName))
+                if (MSIHasSharePoint(outputFilePath, SharepointComponentName))
                 {
                     //MSI has Sharepoint files already... no need to carry on so exit...
                     return true;
@@ -201,7 +188,7 @@ namespace EvneNo.Deployment
                 // The relative path depends on the process's current directory. The SetStream call
                 // further down reads the same relative path, so both must resolve to the same
                 // file.
-                CabInfo cab = new CabInfo(@".\" + sharepointCabName);
+                CabInfo cab = new CabInfo(@".\" + SharepointCabName);
                 // This clears any cabinet left from an earlier run before packing.
                 cab.Delete();
 
@@ -227,8 +214,6 @@ namespace EvneNo.Deployment
 
                 using (Database db = new Database(outputFilePath, DatabaseOpenMode.Transact))
                 {
-                    string directoryPath = sharepointDirKey;
-
                     string componentGuid = "{29CB45FB-6F68-4BD4-AB34-6B67825C71C3}";
 
                     #region Table Component
@@ -244,9 +229,9 @@ namespace EvneNo.Deployment
                     db.Execute(db.Tables["Component"].SqlInsertString,
                         new Record(new object[]
                                     {
-                                        sharepointComponentName,
+                                        SharepointComponentName,
                                         componentGuid,
-                                        directoryPath,
+                                        SharepointDirKey,
                                         0,
                                         null,
                                         null
@@ -266,7 +251,7 @@ namespace EvneNo.Deployment
                     db.Execute(db.Tables["Directory"].SqlInsertString,
                         new Record(new object[]
                                     {
-                                        directoryPath,
+                                        SharepointDirKey,
                                         "INSTALLDIR",
                                         sharepointDirValue
                                     }));
@@ -284,8 +269,8 @@ namespace EvneNo.Deployment
                     db.Execute(db.Tables["CreateFolder"].SqlInsertString,
                         new Record(new object[]
                                     {
-                                        directoryPath,
-                                        sharepointComponentName
+                                        SharepointDirKey,
+                                        SharepointComponentName
                                     }));
 
                     #endregion Table CreateFolder
@@ -302,7 +287,7 @@ namespace EvneNo.Deployment
                         new Record(new object[]
                                     {
                                         "MainProgram",
-                                        sharepointComponentName
+                                        SharepointComponentName
                                     }));
 
                     #endregion Table FeatureComponents
@@ -321,10 +306,10 @@ namespace EvneNo.Deployment
                     db.Execute(db.Tables["RemoveFile"].SqlInsertString,
                         new Record(new object[]
                                     {
-                                        removeFileKey,
-                                        sharepointComponentName,
+                                        RemoveFileKey,
+                                        SharepointComponentName,
                                         null,
-                                        directoryPath,
+                                        SharepointDirKey,
                                         2
                                     }));
 
@@ -336,8 +321,8 @@ namespace EvneNo.Deployment
                     // marks a cabinet that is stored inside the package.
                     using (Record rec = new Record(2))
                     {
-                        rec.SetString(1, sharepointCabName);
-                        rec.SetStream(2, @".\" + sharepointCabName);
+                        rec.SetString(1, SharepointCabName);
+                        rec.SetStream(2, @".\" + SharepointCabName);
 
                         db.Execute("INSERT INTO _Streams (Name,Data) VALUES (?, ?)", rec);
                     }
@@ -371,7 +356,7 @@ namespace EvneNo.Deployment
                             new Record(new object[]
                                         {
                                             spFileIds[i],
-                                            sharepointComponentName,
+                                            SharepointComponentName,
                                             Utility.GetFileName(spFiles[i]),
                                             spFiles[i].Length,
                                             null,
@@ -401,7 +386,7 @@ namespace EvneNo.Deployment
                                         diskID,
                                         seq,
                                         "Disk " + diskID,
-                                        "#" + sharepointCabName,
+                                        "#" + SharepointCabName,
                                         string.Empty,
                                         string.Empty
                                     }));
